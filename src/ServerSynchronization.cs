@@ -27,6 +27,9 @@ namespace SchoolAttendance
         //Starts the background synchronization methods
         public ServerSynchronization()
         {
+            // Starting again clears the stop flags that a release or a closed screen has set.
+            isStopMethod = false;
+            isRefreshedbyAnyone = false;
             // Must be set before the loops start, otherwise SendAttendanceData only sleeps in five
             // second steps until something else sets it.
             isNeedSync = true;
@@ -281,9 +284,8 @@ namespace SchoolAttendance
                                             parameters.Add(new System.Data.SqlClient.SqlParameter(string.Format("@{0}", CurrentColumnName), kvp.Value));
                                         }
                                     }
-                                    // Where columns use the same "@column" parameter names as the
-                                    // set columns, so a column that is in both lists gives two
-                                    // parameters with one name.
+                                    // Where columns take "@Where" parameter names, apart from the
+                                    // set columns, so a column may be in both lists.
                                     if (WhereCondition != null)
                                     {
                                         foreach (var kvp in WhereCondition)
@@ -291,16 +293,14 @@ namespace SchoolAttendance
                                             if (kvp.Value != null && IsValidIdentifier(kvp.Key))
                                             {
                                                 string CurrentColumnName = kvp.Key;
-                                                // The where terms are joined with commas, not AND,
-                                                // so a condition with two or more columns does not
-                                                // form a valid where clause.
-                                                Values.Add(string.Format("{0}=@{1}", CurrentColumnName, CurrentColumnName));
-                                                parameters.Add(new System.Data.SqlClient.SqlParameter(string.Format("@{0}", CurrentColumnName), kvp.Value));
+                                                // The where terms are joined with " and " below.
+                                                Values.Add(string.Format("{0}=@Where{1}", CurrentColumnName, CurrentColumnName));
+                                                parameters.Add(new System.Data.SqlClient.SqlParameter(string.Format("@Where{0}", CurrentColumnName), kvp.Value));
                                             }
                                         }
                                     }
                                     if (ColumnName.Count > 0 && IsValidIdentifier(changes.TableName))
-                                        Query = string.Format("update {0} set {1} where {2}", changes.TableName, ColumnName.ToString(), Values.ToString());
+                                        Query = string.Format("update {0} set {1} where {2}", changes.TableName, ColumnName.ToString(), string.Join(" and ", Values.Cast<string>()));
                                     result = SQLWork.ExecuteCommand(Query, "", parameters);
                                     Id = changes.Id;
                                 }
