@@ -46,6 +46,7 @@ namespace SchoolAttendance
             this.lblUserName.Location = new System.Drawing.Point(24, 24);
             this.lblUserName.Name = "lblUserName";
             this.lblUserName.Size = new System.Drawing.Size(100, 20);
+            this.lblUserName.TabIndex = 0;
             this.lblUserName.Text = "User name";
             // 
             // txtUserName
@@ -53,12 +54,14 @@ namespace SchoolAttendance
             this.txtUserName.Location = new System.Drawing.Point(130, 21);
             this.txtUserName.Name = "txtUserName";
             this.txtUserName.Size = new System.Drawing.Size(220, 20);
+            this.txtUserName.TabIndex = 1;
             // 
             // lblPassword
             // 
             this.lblPassword.Location = new System.Drawing.Point(24, 54);
             this.lblPassword.Name = "lblPassword";
             this.lblPassword.Size = new System.Drawing.Size(100, 20);
+            this.lblPassword.TabIndex = 2;
             this.lblPassword.Text = "Password";
             // 
             // txtPassword
@@ -66,6 +69,7 @@ namespace SchoolAttendance
             this.txtPassword.Location = new System.Drawing.Point(130, 51);
             this.txtPassword.Name = "txtPassword";
             this.txtPassword.Size = new System.Drawing.Size(220, 20);
+            this.txtPassword.TabIndex = 3;
             this.txtPassword.PasswordChar = '*';
             // 
             // btnLogin
@@ -73,6 +77,7 @@ namespace SchoolAttendance
             this.btnLogin.Location = new System.Drawing.Point(275, 80);
             this.btnLogin.Name = "btnLogin";
             this.btnLogin.Size = new System.Drawing.Size(75, 25);
+            this.btnLogin.TabIndex = 4;
             this.btnLogin.Text = "Login";
             this.btnLogin.Click += new System.EventHandler(this.btnLogin_Click);
             // 
@@ -81,6 +86,7 @@ namespace SchoolAttendance
             this.lblSchool.Location = new System.Drawing.Point(24, 124);
             this.lblSchool.Name = "lblSchool";
             this.lblSchool.Size = new System.Drawing.Size(100, 20);
+            this.lblSchool.TabIndex = 5;
             this.lblSchool.Text = "School";
             // 
             // cmbSchool
@@ -88,6 +94,7 @@ namespace SchoolAttendance
             this.cmbSchool.Location = new System.Drawing.Point(130, 121);
             this.cmbSchool.Name = "cmbSchool";
             this.cmbSchool.Size = new System.Drawing.Size(220, 21);
+            this.cmbSchool.TabIndex = 6;
             this.cmbSchool.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbSchool.SelectedIndexChanged += new System.EventHandler(this.cmbSchool_SelectedIndexChanged);
             // 
@@ -96,6 +103,7 @@ namespace SchoolAttendance
             this.lblCampus.Location = new System.Drawing.Point(24, 154);
             this.lblCampus.Name = "lblCampus";
             this.lblCampus.Size = new System.Drawing.Size(100, 20);
+            this.lblCampus.TabIndex = 7;
             this.lblCampus.Text = "Campus";
             // 
             // cmbCampus
@@ -103,6 +111,7 @@ namespace SchoolAttendance
             this.cmbCampus.Location = new System.Drawing.Point(130, 151);
             this.cmbCampus.Name = "cmbCampus";
             this.cmbCampus.Size = new System.Drawing.Size(220, 21);
+            this.cmbCampus.TabIndex = 8;
             this.cmbCampus.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             // 
             // btnSave
@@ -110,6 +119,7 @@ namespace SchoolAttendance
             this.btnSave.Location = new System.Drawing.Point(275, 180);
             this.btnSave.Name = "btnSave";
             this.btnSave.Size = new System.Drawing.Size(75, 25);
+            this.btnSave.TabIndex = 9;
             this.btnSave.Text = "Save";
             this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
             // 
@@ -118,6 +128,7 @@ namespace SchoolAttendance
             this.lblMessage.Location = new System.Drawing.Point(24, 220);
             this.lblMessage.Name = "lblMessage";
             this.lblMessage.Size = new System.Drawing.Size(326, 40);
+            this.lblMessage.TabIndex = 10;
             // 
             // LoginForm
             // 

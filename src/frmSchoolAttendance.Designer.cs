@@ -51,6 +51,7 @@ namespace SchoolAttendance
             this.picLogo.Location = new System.Drawing.Point(12, 12);
             this.picLogo.Name = "picLogo";
             this.picLogo.Size = new System.Drawing.Size(64, 64);
+            this.picLogo.TabIndex = 0;
             this.picLogo.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
             this.picLogo.TabStop = false;
             // 
@@ -60,6 +61,7 @@ namespace SchoolAttendance
             this.lblSchool.Location = new System.Drawing.Point(90, 14);
             this.lblSchool.Name = "lblSchool";
             this.lblSchool.Size = new System.Drawing.Size(380, 26);
+            this.lblSchool.TabIndex = 1;
             // 
             // lblCampus
             // 
@@ -67,12 +69,14 @@ namespace SchoolAttendance
             this.lblCampus.Location = new System.Drawing.Point(90, 46);
             this.lblCampus.Name = "lblCampus";
             this.lblCampus.Size = new System.Drawing.Size(380, 24);
+            this.lblCampus.TabIndex = 2;
             // 
             // btnRelease
             // 
             this.btnRelease.Location = new System.Drawing.Point(492, 12);
             this.btnRelease.Name = "btnRelease";
             this.btnRelease.Size = new System.Drawing.Size(96, 28);
+            this.btnRelease.TabIndex = 3;
             this.btnRelease.Text = "Release";
             this.btnRelease.Click += new System.EventHandler(this.btnRelease_Click);
             // 
@@ -82,6 +86,7 @@ namespace SchoolAttendance
             this.lblCode.Location = new System.Drawing.Point(12, 100);
             this.lblCode.Name = "lblCode";
             this.lblCode.Size = new System.Drawing.Size(90, 24);
+            this.lblCode.TabIndex = 4;
             this.lblCode.Text = "Card code";
             // 
             // txtCode
@@ -90,6 +95,7 @@ namespace SchoolAttendance
             this.txtCode.Location = new System.Drawing.Point(110, 97);
             this.txtCode.Name = "txtCode";
             this.txtCode.Size = new System.Drawing.Size(478, 26);
+            this.txtCode.TabIndex = 5;
             this.txtCode.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtCode_KeyDown);
             // 
             // picPerson
@@ -97,6 +103,7 @@ namespace SchoolAttendance
             this.picPerson.Location = new System.Drawing.Point(12, 140);
             this.picPerson.Name = "picPerson";
             this.picPerson.Size = new System.Drawing.Size(150, 180);
+            this.picPerson.TabIndex = 6;
             this.picPerson.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.picPerson.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
             this.picPerson.TabStop = false;
@@ -107,6 +114,7 @@ namespace SchoolAttendance
             this.lblName.Location = new System.Drawing.Point(180, 140);
             this.lblName.Name = "lblName";
             this.lblName.Size = new System.Drawing.Size(408, 30);
+            this.lblName.TabIndex = 7;
             // 
             // lblNo
             // 
@@ -114,6 +122,7 @@ namespace SchoolAttendance
             this.lblNo.Location = new System.Drawing.Point(180, 176);
             this.lblNo.Name = "lblNo";
             this.lblNo.Size = new System.Drawing.Size(408, 26);
+            this.lblNo.TabIndex = 8;
             // 
             // lblGender
             // 
@@ -121,6 +130,7 @@ namespace SchoolAttendance
             this.lblGender.Location = new System.Drawing.Point(180, 206);
             this.lblGender.Name = "lblGender";
             this.lblGender.Size = new System.Drawing.Size(408, 26);
+            this.lblGender.TabIndex = 9;
             // 
             // lblInOut
             // 
@@ -128,6 +138,7 @@ namespace SchoolAttendance
             this.lblInOut.Location = new System.Drawing.Point(180, 240);
             this.lblInOut.Name = "lblInOut";
             this.lblInOut.Size = new System.Drawing.Size(120, 34);
+            this.lblInOut.TabIndex = 10;
             // 
             // lblTime
             // 
@@ -135,6 +146,7 @@ namespace SchoolAttendance
             this.lblTime.Location = new System.Drawing.Point(310, 246);
             this.lblTime.Name = "lblTime";
             this.lblTime.Size = new System.Drawing.Size(120, 26);
+            this.lblTime.TabIndex = 11;
             // 
             // lblLate
             // 
@@ -142,6 +154,7 @@ namespace SchoolAttendance
             this.lblLate.Location = new System.Drawing.Point(440, 246);
             this.lblLate.Name = "lblLate";
             this.lblLate.Size = new System.Drawing.Size(148, 26);
+            this.lblLate.TabIndex = 12;
             // 
             // lblMessage
             // 
@@ -149,6 +162,7 @@ namespace SchoolAttendance
             this.lblMessage.Location = new System.Drawing.Point(12, 334);
             this.lblMessage.Name = "lblMessage";
             this.lblMessage.Size = new System.Drawing.Size(576, 48);
+            this.lblMessage.TabIndex = 13;
             // 
             // frmSchoolAttendance
             // 
