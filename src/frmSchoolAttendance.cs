@@ -48,7 +48,7 @@ namespace SchoolAttendance
         /// <summary>
         /// Copies every table of Queries.QueriesList from the central database into the local one.
         /// </summary>
-        internal static string LoadCampusData()
+        static string LoadCampusData()
         {
             int failed = 0;
             foreach (QueriesObject item in Queries.QueriesList)

@@ -1,8 +1,9 @@
 // Stand-in for the central ClientService web server: a small HttpListener program on
 // http://localhost:5080/ that answers the six calls SchoolAttendance makes, each wrapped in
 // Response<T> and serialized by JavaScriptSerializer. Its users, schools, campuses and changes come
-// from data.json beside it, read at start. It prints each call; a GET on a path that the program
-// posts to lists what that path has kept.
+// from the data file named on its command line (data.json here), read at start. It prints each call;
+// a GET on a path that the program posts to lists what that path has kept.
+// Usage: mono ClientService.exe <data file>
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,8 +30,8 @@ namespace ClientServiceStandIn
 
         static void Main(string[] args)
         {
-            string prefix = args.Length > 0 ? args[0] : "http://localhost:5080/";
-            data = json.Deserialize<Dictionary<string, object>>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json")));
+            string prefix = "http://localhost:5080/";
+            data = json.Deserialize<Dictionary<string, object>>(File.ReadAllText(args[0]));
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(prefix);
             listener.Start();
