@@ -7,80 +7,71 @@ using Xunit;
 
 namespace SchoolAttendance.Tests
 {
-    /// <summary>
-    /// Each start runs the program's own Main in an application domain of its own, so that the
-    /// settings are read afresh, as when the program is started again.
-    /// </summary>
     [Collection("Campus 7")]
     public class StartTests
     {
-        static string Start(CrossAppDomainDelegate then)
+        /// <summary>
+        /// Runs the program's own Main as a new start: the settings are read again from disk, and
+        /// CampusInfo loads them afresh. A timer records the screen that opens, does what the test
+        /// asks on it, then closes every screen, which ends Main.
+        /// </summary>
+        static string Start(Action<Form> then)
         {
-            string exe = new Uri(typeof(frmSchoolAttendance).Assembly.CodeBase).LocalPath;
-            AppDomain domain = AppDomain.CreateDomain("SchoolAttendance", null, new AppDomainSetup
+            string screen = null;
+            Ui.Run(() =>
             {
-                ApplicationBase = Path.GetDirectoryName(exe),
-                ConfigurationFile = exe.Replace("SchoolAttendance.exe", "SchoolAttendance.Tests.dll.config")
-            });
-            Thread program = new Thread(() =>
-            {
-                try
+                Properties.Settings.Default.Reload();
+                typeof(CampusInfo).TypeInitializer.Invoke(null, null);
+                using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 })
                 {
-                    domain.ExecuteAssembly(exe);
+                    timer.Tick += (s, e) =>
+                    {
+                        Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible);
+                        if (form == null)
+                            return;
+                        timer.Stop();
+                        screen = form.GetType().Name;
+                        then(form);
+                        foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                            open.Close();
+                    };
+                    timer.Start();
+                    typeof(CampusInfo).Assembly.EntryPoint.Invoke(null, null);
                 }
-                catch (Exception)
-                {
-                }
+                // Main's mutex is owned by this thread, which lives on: release it, and let the
+                // collector close Main's handle, as the end of the program would.
+                using (Mutex mutex = Mutex.OpenExisting("Application"))
+                    mutex.ReleaseMutex();
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
             });
-            program.SetApartmentState(ApartmentState.STA);
-            program.Start();
-            for (int i = 0; i < 300 && domain.GetData("screen") == null; i++)
-            {
-                Thread.Sleep(100);
-                domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("screen", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name).FirstOrDefault()));
-            }
-            domain.DoCallBack(then);
-            domain.DoCallBack(() => OnScreen(f => { foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Close(); }));
-            program.Join(20000);
-            string screen = (string)domain.GetData("screen");
-            // The domain is left, not unloaded: Mono's unload waits for the loops that it still holds.
-            // Collecting frees the mutex of the Main that has ended.
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
             return screen;
         }
 
-        static void OnScreen(Action<Form> action)
+        static void ChooseCampus7(Form login)
         {
-            Form form = Application.OpenForms[0];
-            form.Invoke(action, form);
-        }
-
-        static void Release()
-        {
-            OnScreen(f => CampusInfo.ReleaseAppData());
+            login.SaveAppSetting(Ui.Campus7, "Green Valley School");
+            frmSchoolAttendance screen = Application.OpenForms.OfType<frmSchoolAttendance>().Single();
+            Ui.WaitFor(() => screen.txtCode.Enabled);
         }
 
         [Fact]
         public void TheStartOpensTheAttendanceScreenForASavedCampusAndTheLoginScreenOtherwise()
         {
-            Start(Release);
-            Assert.Equal("LoginForm", Start(() => OnScreen(login =>
-            {
-                login.SaveAppSetting(Ui.Campus7, "Green Valley School");
-                frmSchoolAttendance screen = Application.OpenForms.OfType<frmSchoolAttendance>().Single();
-                Ui.WaitFor(() => screen.txtCode.Enabled);
-            })));
-            Assert.Equal("frmSchoolAttendance", Start(() => OnScreen(screen => ((frmSchoolAttendance)screen).btnRelease.PerformClick())));
-            Assert.Equal("LoginForm", Start(() => OnScreen(login =>
+            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IOLogger.log");
+            Start(screen => CampusInfo.ReleaseAppData());
+            Assert.Equal("LoginForm", Start(login =>
             {
                 Properties.Settings.Default.SchoolName = "not protected";
                 Properties.Settings.Default.Save();
-            })));
-            string log = Path.Combine(Path.GetDirectoryName(new Uri(typeof(frmSchoolAttendance).Assembly.CodeBase).LocalPath), "IOLogger.log");
+            }));
             File.Delete(log);
-            Assert.Equal("LoginForm", Start(Release));
+            Assert.Equal("LoginForm", Start(ChooseCampus7));
             Assert.Contains("Program.cs", File.ReadAllText(log));
+            Assert.Equal("frmSchoolAttendance", Start(screen => ((frmSchoolAttendance)screen).btnRelease.PerformClick()));
+            Assert.Equal("LoginForm", Start(ChooseCampus7));
+            // The closed screens stopped the loops; the attendance loop ends after its wait.
+            Thread.Sleep(6000);
         }
     }
 }
