@@ -21,7 +21,7 @@ namespace SchoolAttendance.Tests
                 login.btnLogin.PerformClick();
                 Ui.WaitFor(() => login.btnLogin.Enabled);
                 Assert.StartsWith("Login failed", login.lblMessage.Text);
-                Assert.Equal(0, login.cmbSchool.Items.Count);
+                Assert.Empty(login.cmbSchool.Items);
                 login.Close();
             });
         }
