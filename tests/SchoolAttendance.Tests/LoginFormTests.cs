@@ -44,10 +44,9 @@ namespace SchoolAttendance.Tests
                 Assert.Equal(new[] { "North Campus" }, login.cmbCampus.Items.Cast<Campus>().Select(c => c.Name));
                 login.btnSave.PerformClick();
 
-                frmSchoolAttendance screen = Application.OpenForms.OfType<frmSchoolAttendance>().Single();
+                frmSchoolAttendance screen = Ui.Loaded();
                 Assert.Equal("Gr$%$7$%$No", CampusInfo.Unprotect(Properties.Settings.Default.CampusId));
                 Assert.Equal("08:00:00", CampusInfo.Unprotect(Properties.Settings.Default.StartTime));
-                Ui.WaitFor(() => screen.txtCode.Enabled);
                 Ui.Close(screen);
             });
         }

@@ -48,13 +48,6 @@ namespace SchoolAttendance.Tests
             return screen;
         }
 
-        static void ChooseCampus7(Form login)
-        {
-            login.SaveAppSetting(Ui.Campus7, "Green Valley School");
-            frmSchoolAttendance screen = Application.OpenForms.OfType<frmSchoolAttendance>().Single();
-            Ui.WaitFor(() => screen.txtCode.Enabled);
-        }
-
         [Fact]
         public void TheStartOpensTheAttendanceScreenForASavedCampusAndTheLoginScreenOtherwise()
         {
@@ -66,10 +59,10 @@ namespace SchoolAttendance.Tests
                 Properties.Settings.Default.Save();
             }));
             File.Delete(log);
-            Assert.Equal("LoginForm", Start(ChooseCampus7));
+            Assert.Equal("LoginForm", Start(login => Ui.ChooseCampus7(login)));
             Assert.Contains("Program.cs", File.ReadAllText(log));
             Assert.Equal("frmSchoolAttendance", Start(screen => ((frmSchoolAttendance)screen).btnRelease.PerformClick()));
-            Assert.Equal("LoginForm", Start(ChooseCampus7));
+            Assert.Equal("LoginForm", Start(login => Ui.ChooseCampus7(login)));
             // The closed screens stopped the loops; the attendance loop ends after its wait.
             Thread.Sleep(6000);
         }

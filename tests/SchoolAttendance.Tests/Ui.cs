@@ -88,6 +88,26 @@ namespace SchoolAttendance.Tests
             Thread.Sleep(6000);
         }
 
+        /// <summary>
+        /// Chooses campus 7 from this screen as the login screen's Save does, and returns the
+        /// attendance screen once its first load has ended.
+        /// </summary>
+        public static frmSchoolAttendance ChooseCampus7(Form current)
+        {
+            current.SaveAppSetting(Campus7, "Green Valley School");
+            return Loaded();
+        }
+
+        /// <summary>
+        /// The attendance screen that is open, once its first load has ended.
+        /// </summary>
+        public static frmSchoolAttendance Loaded()
+        {
+            frmSchoolAttendance screen = Application.OpenForms.OfType<frmSchoolAttendance>().Single();
+            WaitFor(() => screen.txtCode.Enabled);
+            return screen;
+        }
+
         public static List<object> Local(string sql)
         {
             return SQLWork.getData(sql).Object.Rows.Cast<DataRow>().Select(r => r[0]).ToList();
@@ -114,9 +134,7 @@ namespace SchoolAttendance.Tests
         {
             Ui.Run(() =>
             {
-                new Form().SaveAppSetting(Ui.Campus7, "Green Valley School");
-                frmSchoolAttendance screen = Application.OpenForms.OfType<frmSchoolAttendance>().Single();
-                Ui.WaitFor(() => screen.txtCode.Enabled);
+                frmSchoolAttendance screen = Ui.ChooseCampus7(new Form());
                 Assert.Equal("The campus's data is loaded.", screen.lblMessage.Text);
                 Title = screen.Text;
                 Ui.Close(screen);
