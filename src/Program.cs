@@ -23,7 +23,7 @@ namespace SchoolAttendance
 
             if (!createdNew)
             {
-                MessageBox.Show("Another instance is already running.", System.Deployment.Application.ApplicationDeployment.CurrentDeployment.CurrentVersion.ToString());
+                MessageBox.Show("Another instance is already running.", SQLWork.version);
                 return;
             }
             try
@@ -73,6 +73,8 @@ namespace SchoolAttendance
             {
                 Application.Run(new LoginForm());
             }
+            // Keeps the mutex alive until the program ends, so no second instance starts.
+            GC.KeepAlive(mutex);
         }
     }
 }

@@ -28,12 +28,12 @@ namespace SchoolAttendance
         };
 
 
-        public static string getAttendanceDetail = @"IF EXISTS ( SELECT " + (int)AttendanceType.Student + @" FROM student where studentCode = '{0}' )
-                                                        select " + (int)AttendanceType.Student + @" as Type,StudentId as Id,Picture,Name,(select name from gender where Id = GenderId) as Gender,StudentNo as No from student where studentCode = '{0}'
-                                                     else if Exists (select " + (int)AttendanceType.Teacher + @" from teachers  where TeacherCode = '{0}' )
-                                                        select " + (int)AttendanceType.Teacher + @" as Type,TeacherId as Id,Picture,Name,(select name from gender where Id = GenderId) as Gender,TeacherNo as No from teachers where TeacherCode = '{0}' 
-                                                    else if Exists (select " + (int)AttendanceType.Staff + @" from staff  where StaffCode = '{0}' )	
-                                                         select " + (int)AttendanceType.Staff + @" as Type,StaffId as Id,Picture,Name,(select name from gender where Id = GenderId) as Gender,StaffNo as No from staff where StaffCode = '{0}' 
+        public static string getAttendanceDetail = @"IF EXISTS ( SELECT " + (int)AttendanceType.Student + @" FROM student where studentCode = @Code )
+                                                        select " + (int)AttendanceType.Student + @" as Type,StudentId as Id,Picture,Name,(select name from gender where Id = GenderId) as Gender,StudentNo as No from student where studentCode = @Code
+                                                     else if Exists (select " + (int)AttendanceType.Teacher + @" from teachers  where TeacherCode = @Code )
+                                                        select " + (int)AttendanceType.Teacher + @" as Type,TeacherId as Id,Picture,Name,(select name from gender where Id = GenderId) as Gender,TeacherNo as No from teachers where TeacherCode = @Code 
+                                                    else if Exists (select " + (int)AttendanceType.Staff + @" from staff  where StaffCode = @Code )	
+                                                         select " + (int)AttendanceType.Staff + @" as Type,StaffId as Id,Picture,Name,(select name from gender where Id = GenderId) as Gender,StaffNo as No from staff where StaffCode = @Code 
                                                     else 
                                                          select 0 as Type";
         public static string getStudentBlock = "select * from [GateBlockAttendance] where TypeId={0} and PersonID ={1} and isdeleted = 0";

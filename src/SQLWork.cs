@@ -75,7 +75,7 @@ namespace SchoolAttendance
         /// Errors come back as StatusCode 1 with the exception text and are not logged here, unlike
         /// in ExecuteCommand.
         /// </summary>
-        public static Response<DataTable> getData(string Query, string ConnectionString = "")
+        public static Response<DataTable> getData(string Query, string ConnectionString = "", List<SqlParameter> Params = null)
         {
             DataTable dt = new DataTable();
             // Only an empty string selects the default; a null argument is passed on as it is.
@@ -89,6 +89,8 @@ namespace SchoolAttendance
                     {
                         Command.Connection = Connection;
                         Command.CommandText = Query;
+                        if (Params != null)
+                            Command.Parameters.AddRange(Params.ToArray());
                         SqlDataAdapter da = new SqlDataAdapter(Command);
                         da.Fill(dt);
                     }
@@ -335,7 +337,7 @@ namespace SchoolAttendance
                     // the remaining tables are still created.
                     foreach (string query in lstCreateTableQueries)
                     {
-                        result = ExecuteCommand(query);
+                        result = ExecuteCommand("USE " + dbname + "; " + query);
                     }
                 }
 

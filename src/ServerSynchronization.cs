@@ -210,7 +210,8 @@ namespace SchoolAttendance
                     if (res != defualtValue)
                     {
                         // Changes are applied in the order the server sends them, and each
-                        // successful one moves LastModificationId forward.
+                        // successful one moves LastModificationId forward, up to the first that
+                        // is not applied.
                         foreach (EntityChanges changes in res)
                         {
                             Response<int> result = null;
@@ -324,25 +325,25 @@ namespace SchoolAttendance
                                     // so a change without a condition never becomes a delete of
                                     // the whole table.
                                     if (Values.Count > 0 && IsValidIdentifier(changes.TableName))
-                                        Query = string.Format("delete {0} where {1}", changes.TableName, Values.ToString());
+                                        Query = string.Format("delete {0} where {1}", changes.TableName, string.Join(" and ", Values.Cast<string>()));
                                     result = SQLWork.ExecuteCommand(Query, "", parameters);
                                     Id = changes.Id;
                                 }
                             }
 
                             // LastModificationId moves forward only when the command ran and
-                            // changed at least one row; a change that affects no rows is fetched
-                            // again on the next pass.
-                            if (result?.StatusCode == 0)
+                            // changed at least one row; a change that fails or affects no rows
+                            // ends the batch, so it and the changes after it are fetched again on
+                            // the next pass.
+                            if (result?.StatusCode == 0 && result.Object > 0)
                             {
-                                if (result.Object > 0)
-                                {
-                                    Properties.Settings.Default.LastModificationId = Id;
-                                    // The setting is saved after every applied change, so a
-                                    // restart resumes after the last one that succeeded.
-                                    Properties.Settings.Default.Save();
-                                }
+                                Properties.Settings.Default.LastModificationId = Id;
+                                // The setting is saved after every applied change, so a
+                                // restart resumes after the last one that succeeded.
+                                Properties.Settings.Default.Save();
                             }
+                            else
+                                break;
 
                             result = null;
                             WhereCondition = null;

@@ -97,7 +97,7 @@ namespace SchoolAttendance
         {
             if (code == "")
                 return;
-            Response<DataTable> detail = SQLWork.getData(string.Format(Queries.getAttendanceDetail, code));
+            Response<DataTable> detail = SQLWork.getData(Queries.getAttendanceDetail, "", new List<SqlParameter>() { new SqlParameter("@Code", code) });
             if (detail.StatusCode != 0)
             {
                 lblMessage.Text = "The local database could not be read.";

@@ -79,6 +79,8 @@ namespace SchoolAttendance.Tests
                 frmSchoolAttendance screen = new frmSchoolAttendance(false);
                 screen.MarkAttendance("NO-SUCH-CODE");
                 Assert.Equal("Not found: NO-SUCH-CODE", screen.lblMessage.Text);
+                screen.MarkAttendance("O'NEIL-7");
+                Assert.Equal("Not found: O'NEIL-7", screen.lblMessage.Text);
                 screen.MarkAttendance("S1003");
                 Assert.Equal("Blocked: Omar Farooq", screen.lblMessage.Text);
                 Assert.Equal(before, Ui.Local("select count(*) from AttendanceBackup").Cast<int>().Single());

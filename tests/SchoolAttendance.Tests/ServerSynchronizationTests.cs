@@ -59,13 +59,16 @@ namespace SchoolAttendance.Tests
         public void ServerChangesReachTheLocalCatalogAndMoveTheLastModificationId()
         {
             // The stand-in's changes for campus 7: 1 adds student 5, 2 renames it where StudentID
-            // and CampusID match, 3 deletes parent 1.
+            // and CampusID match, 3 deletes parent 1 where ParentID and CampusID match, 5 finds no
+            // student 6, so 6 waits behind it.
             Properties.Settings.Default.LastModificationId = 0;
             ServerSynchronization.isRefreshedbyAnyone = false;
             Task.Run(() => ServerSynchronization.ReceiveServerChanges());
             try
             {
                 Ui.WaitFor(() => Properties.Settings.Default.LastModificationId == 3);
+                Thread.Sleep(2000);
+                Assert.Equal(3, Properties.Settings.Default.LastModificationId);
             }
             finally
             {
