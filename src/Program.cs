@@ -14,7 +14,7 @@ namespace SchoolAttendance
         [STAThread]
         static void Main()
         {
-            bool flag = false;
+            bool isCampusVerified = false;
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
@@ -49,7 +49,7 @@ namespace SchoolAttendance
                         if (CampusInfo.SchoolNameDecrypted.Substring(0, 2) == splittedCampus[0] && int.TryParse(splittedCampus[1], out attendanceCampusId) && CampusInfo.CampusNameDecrypted.Substring(0, 2) == splittedCampus[2])
                         {
                             CampusInfo.CampusIdDecrypted = attendanceCampusId;
-                            flag = true;
+                            isCampusVerified = true;
                         }
                     }
 
@@ -63,11 +63,7 @@ namespace SchoolAttendance
                 LogFile.LogGeneralException(ex.ToString(), "", "E:\\Pro\\NewSchoolwareClone\\SchoolWare_Software\\SchoolAttendance\\Program.cs", 63, "Main");
                 Properties.Settings.Default.CampusId = "";
             }
-            finally
-            {
-
-            }
-            if (flag)
+            if (isCampusVerified)
                 Application.Run(new frmSchoolAttendance(false));
             else
             {
