@@ -24,10 +24,10 @@ namespace SchoolAttendance
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     var responseString = await response.Content.ReadAsStringAsync();
-                    Response<T> SendSMSresponse = new JavaScriptSerializer().Deserialize<Response<T>>(responseString);
-                    if (SendSMSresponse.StatusCode == 0)
+                    Response<T> serverResponse = new JavaScriptSerializer().Deserialize<Response<T>>(responseString);
+                    if (serverResponse.StatusCode == 0)
                     {
-                        return SendSMSresponse.Object;
+                        return serverResponse.Object;
                     }
                 }
             }
