@@ -72,7 +72,7 @@ namespace SchoolAttendance
                             if (count > 0)
                             {
                                 long Id = 0;
-                                foreach (System.Data.DataRow rows in dt.Rows)
+                                foreach (System.Data.DataRow row in dt.Rows)
                                 {  // send request to server
                                     // A failure on one row is logged and the loop moves on, so a
                                     // single bad record does not hold back the rest of the batch.
@@ -82,21 +82,21 @@ namespace SchoolAttendance
                                         var result = await HTTPWork.SendObject<bool>(CampusInfo.ServerAddress + "ClientService/StudentAttendanceService",
                                             new Dictionary<string, string>()
                                 {
-                                    {"attendance.Id",rows["PersonId"].ToString()},
+                                    {"attendance.Id",row["PersonId"].ToString()},
                                     {"attendance.CampusID",CampusInfo.CampusIdDecrypted.ToString()},
-                                    {"attendance.DateTime",rows["DateTime"].ToString()},
-                                    {"attendance.ComputerName",rows["Computername"].ToString()},
-                                    {"attendance.LateFlag",rows["LateFlag"].ToString()},
-                                    {"attendance.InOut",rows["InOut"].ToString()},
-                                    {"attendance.Comments",rows["Comments"].ToString()},
-                                    {"Type",rows["PersonType"].ToString()},
+                                    {"attendance.DateTime",row["DateTime"].ToString()},
+                                    {"attendance.ComputerName",row["Computername"].ToString()},
+                                    {"attendance.LateFlag",row["LateFlag"].ToString()},
+                                    {"attendance.InOut",row["InOut"].ToString()},
+                                    {"attendance.Comments",row["Comments"].ToString()},
+                                    {"Type",row["PersonType"].ToString()},
                                     {"IsSmsType","True"}
                                 });
 
                                         // The Id is parsed only after the server call returns, so
                                         // a row whose call throws is never queued for deletion and
                                         // stays for the next pass.
-                                        Id = long.Parse(rows["Id"].ToString());
+                                        Id = long.Parse(row["Id"].ToString());
 
                                         //Ids are added if the server accepted the record
                                         if (result)
@@ -191,7 +191,6 @@ namespace SchoolAttendance
         /// </summary>
         public static async void ReceiveServerChanges()
         {
-            List<EntityChanges> defualtValue = null;
             // This loop is stopped by isRefreshedbyAnyone, not by isStopMethod, so setting
             // isStopMethod leaves it running.
             while (!isRefreshedbyAnyone)
@@ -207,7 +206,7 @@ namespace SchoolAttendance
                         {"LastModificationId",Properties.Settings.Default.LastModificationId.ToString()}});
                     
                     // applying change to local database
-                    if (res != defualtValue)
+                    if (res != null)
                     {
                         // Changes are applied in the order the server sends them, and each
                         // successful one moves LastModificationId forward, up to the first that
