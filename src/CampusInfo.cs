@@ -17,7 +17,7 @@ namespace SchoolAttendance
         public static bool isWholecampusTimeDecrypted = false;
         public static string CampusStartTimeEncrypted;
         public static string CampusEndTimeEncrypted;
-        public static TimeSpan CampusStarTimeDecrypted;
+        public static TimeSpan CampusStartTimeDecrypted;
         public static TimeSpan CampusEndTimeDecrypted;
         public static string SchoolNameDecrypted = "";
         public static int CampusIdDecrypted = 0;
@@ -131,7 +131,7 @@ namespace SchoolAttendance
             CampusNameDecrypted = campus.Name;
             SchoolNameDecrypted =  SchoolName;
             CampusIdDecrypted = campus.CampusID;
-            CampusStarTimeDecrypted = campus.SchoolStartTime;
+            CampusStartTimeDecrypted = campus.SchoolStartTime;
             CampusEndTimeDecrypted = campus.SchoolEndTime;
             isWholecampusTimeDecrypted = campus.isWholeCampusTime;
 
@@ -151,7 +151,7 @@ namespace SchoolAttendance
             string campusId = SchoolNameDecrypted.Substring(0, 2) + "$%$" + CampusIdDecrypted + "$%$" + CampusNameDecrypted.Substring(0, 2);
             Properties.Settings.Default.CampusId = Protect(campusId, null, DataProtectionScope.CurrentUser);
             Properties.Settings.Default.StartTime = Protect(
-                                                         CampusStarTimeDecrypted.ToString(), 
+                                                         CampusStartTimeDecrypted.ToString(), 
                                                         null, DataProtectionScope.CurrentUser);
             Properties.Settings.Default.EndTime = Protect(
                                                          CampusEndTimeDecrypted.ToString(),

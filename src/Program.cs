@@ -38,7 +38,7 @@ namespace SchoolAttendance
                     CampusInfo.CampusNameDecrypted = CampusInfo.Unprotect(CampusInfo.CampusNameEncrypted, null, DataProtectionScope.CurrentUser);
                     CampusInfo.SchoolNameDecrypted = CampusInfo.Unprotect(CampusInfo.SchoolNameEncrypted, null, DataProtectionScope.CurrentUser);
                     CampusInfo.CampusEndTimeDecrypted = TimeSpan.Parse(CampusInfo.Unprotect(CampusInfo.CampusEndTimeEncrypted, null, DataProtectionScope.CurrentUser));
-                    CampusInfo.CampusStarTimeDecrypted = TimeSpan.Parse(CampusInfo.Unprotect(CampusInfo.CampusStartTimeEncrypted, null, DataProtectionScope.CurrentUser));
+                    CampusInfo.CampusStartTimeDecrypted = TimeSpan.Parse(CampusInfo.Unprotect(CampusInfo.CampusStartTimeEncrypted, null, DataProtectionScope.CurrentUser));
                     decryptedCampusId = CampusInfo.Unprotect(CampusInfo.CampusIdEncrypted, null, DataProtectionScope.CurrentUser);
 
                     //Splitting Campus Id to get schoolId and campusId and storing it in variable

@@ -11,20 +11,20 @@ namespace SchoolAttendance
         public static string GenericWhereCondition = " where CampusId=" + CampusInfo.CampusIdDecrypted;
         public static List<QueriesObject> QueriesList = new List<QueriesObject>()
         {
-            new QueriesObject(){Query = genericQuery,TableSchema="Class", TableName="ClassBatchInfo",isNeedtoDelete=true,iscampusConditionApplly=true},
+            new QueriesObject(){Query = genericQuery,TableSchema="Class", TableName="ClassBatchInfo",isNeedtoDelete=true,isCampusConditionApplied=true},
               new QueriesObject(){Query = genericQuery,TableSchema="General", TableName="Gender",isNeedtoDelete=true },
-            new QueriesObject(){Query = genericQuery,TableSchema="Student", TableName="Parent",isNeedtoDelete=true,iscampusConditionApplly=true},
-            new QueriesObject(){Query = genericQuery,TableSchema="Student",TableName="Parent_Student",isNeedtoDelete=true,iscampusConditionApplly=true },
-            new QueriesObject(){Query = genericQuery,TableSchema="Attendance",TableName="StaffGateAtt",isNeedtoDelete=false,iscampusConditionApplly=true},
-            new QueriesObject(){Query = genericQuery,TableSchema="[School.Campus]", TableName="Staff",isNeedtoDelete=true,iscampusConditionApplly=true },
-            new QueriesObject(){Query = genericQuery,TableSchema="Student", TableName="Student",isNeedtoDelete=true,iscampusConditionApplly=true },
-            new QueriesObject(){Query = genericQuery,TableSchema="Attendance",TableName="StudentGateAtt",isNeedtoDelete=false,iscampusConditionApplly=true},
-            new QueriesObject(){Query = genericQuery,TableSchema="Student",TableName="StudentGroup",isNeedtoDelete=true,iscampusConditionApplly=true},
-            new QueriesObject(){Query = genericQuery,TableSchema="Student",TableName="StudentGroupRelation",isNeedtoDelete=true,iscampusConditionApplly=true },
-             new QueriesObject(){Query = genericQuery,TableSchema="Attendance", TableName="TeacherGateAtt" ,isNeedtoDelete=false ,iscampusConditionApplly =true},
-                 new QueriesObject(){Query = genericQuery,TableSchema="[School.Campus]", TableName="Teachers",isNeedtoDelete=true  ,iscampusConditionApplly =true},
-                 new QueriesObject(){Query = genericQuery,TableSchema="Class", TableName="ClassTime",isNeedtoDelete=true ,iscampusConditionApplly =true},
-                 new QueriesObject(){Query = genericQuery,TableSchema="Attendance", TableName="GateBlockAttendance",isNeedtoDelete=true ,iscampusConditionApplly =true}
+            new QueriesObject(){Query = genericQuery,TableSchema="Student", TableName="Parent",isNeedtoDelete=true,isCampusConditionApplied=true},
+            new QueriesObject(){Query = genericQuery,TableSchema="Student",TableName="Parent_Student",isNeedtoDelete=true,isCampusConditionApplied=true },
+            new QueriesObject(){Query = genericQuery,TableSchema="Attendance",TableName="StaffGateAtt",isNeedtoDelete=false,isCampusConditionApplied=true},
+            new QueriesObject(){Query = genericQuery,TableSchema="[School.Campus]", TableName="Staff",isNeedtoDelete=true,isCampusConditionApplied=true },
+            new QueriesObject(){Query = genericQuery,TableSchema="Student", TableName="Student",isNeedtoDelete=true,isCampusConditionApplied=true },
+            new QueriesObject(){Query = genericQuery,TableSchema="Attendance",TableName="StudentGateAtt",isNeedtoDelete=false,isCampusConditionApplied=true},
+            new QueriesObject(){Query = genericQuery,TableSchema="Student",TableName="StudentGroup",isNeedtoDelete=true,isCampusConditionApplied=true},
+            new QueriesObject(){Query = genericQuery,TableSchema="Student",TableName="StudentGroupRelation",isNeedtoDelete=true,isCampusConditionApplied=true },
+             new QueriesObject(){Query = genericQuery,TableSchema="Attendance", TableName="TeacherGateAtt" ,isNeedtoDelete=false ,isCampusConditionApplied =true},
+                 new QueriesObject(){Query = genericQuery,TableSchema="[School.Campus]", TableName="Teachers",isNeedtoDelete=true  ,isCampusConditionApplied =true},
+                 new QueriesObject(){Query = genericQuery,TableSchema="Class", TableName="ClassTime",isNeedtoDelete=true ,isCampusConditionApplied =true},
+                 new QueriesObject(){Query = genericQuery,TableSchema="Attendance", TableName="GateBlockAttendance",isNeedtoDelete=true ,isCampusConditionApplied =true}
         };
 
 
@@ -54,7 +54,7 @@ namespace SchoolAttendance
         public Dictionary<string, object> defaultParameters { get; set; }
         public string[] RemoveColumns { get; set; }
         public bool isNeedtoDelete { get; set; }
-        public bool iscampusConditionApplly { get; set; }
+        public bool isCampusConditionApplied { get; set; }
 
 
     }

@@ -16,7 +16,7 @@ namespace SchoolAttendance
         public static string Source;
         public static string Destination;
         public static string Directory;
-        public static string DBNAMe;
+        public static string DBName;
         static string ConnectionString;
         /// <summary>
         /// Under ClickOnce the deployed version is reported; otherwise the assembly version is
@@ -53,7 +53,7 @@ namespace SchoolAttendance
             // Throws when the config has no "Source" connection string, and because this is a
             // static constructor, every later use of SQLWork then fails.
             Source = ConfigurationManager.ConnectionStrings["Source"].ConnectionString;
-            DBNAMe = "";
+            DBName = "";
             string location = "";
             ConnectionString = "";
             if (Debugger.IsAttached)
@@ -158,7 +158,7 @@ namespace SchoolAttendance
         /// </summary>
         public static void createDatabase()
         {
-            string dbname = DBNAMe;
+            string dbname = DBName;
             if (File.Exists(Directory + "\\" + dbname + "Data.mdf"))
             {
                 return;

@@ -34,7 +34,7 @@ namespace SchoolAttendance
             // second steps until something else sets it.
             isNeedSync = true;
             //Send device info to server
-            Task.Run(() => SendDeviceSatus());
+            Task.Run(() => SendDeviceStatus());
             //Send Attendance data to server
             Task.Run(() => SendAttendanceData());
             //Get server changes from server
@@ -148,7 +148,7 @@ namespace SchoolAttendance
         /// <summary>
         /// Method that using for sending device infomation like ourmacadrddress and campusid to server
         /// </summary>
-        public static async void SendDeviceSatus()
+        public static async void SendDeviceStatus()
         {
             // Campus id and MAC address are read once, so a network change while the loop is
             // running is not reported until the next start.

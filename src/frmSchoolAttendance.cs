@@ -54,7 +54,7 @@ namespace SchoolAttendance
             foreach (QueriesObject item in Queries.QueriesList)
             {
                 string query = string.Format(item.Query, item.TableSchema + "." + item.TableName);
-                if (item.iscampusConditionApplly)
+                if (item.isCampusConditionApplied)
                     query += Queries.GenericWhereCondition;
                 Response<DataTable> data = SQLWork.getData(query, SQLWork.Source);
                 if (data.StatusCode != 0)
@@ -120,7 +120,7 @@ namespace SchoolAttendance
             DataTable count = SQLWork.getData(string.Format(Queries.AttendanceCount, table, idColumn, person["Id"], now.ToString("yyyy-MM-dd"))).Object;
             string inOut = Convert.ToInt32(count.Rows[0]["count"]) % 2 == 0 ? "In" : "Out";
 
-            TimeSpan start = CampusInfo.CampusStarTimeDecrypted, end = CampusInfo.CampusEndTimeDecrypted;
+            TimeSpan start = CampusInfo.CampusStartTimeDecrypted, end = CampusInfo.CampusEndTimeDecrypted;
             if (type == AttendanceType.Student && !CampusInfo.isWholecampusTimeDecrypted)
             {
                 Response<DataTable> classTime = SQLWork.getData(string.Format(Queries.getClassTime, person["Id"]));

@@ -49,7 +49,7 @@ namespace SchoolAttendance.Tests
             // Student 1's class starts at the day's last second and the campus at midnight, so an
             // In is late by the campus time only.
             SQLWork.ExecuteCommand("update ClassTime set StartTime = '23:59:59' where GroupId = 1");
-            CampusInfo.CampusStarTimeDecrypted = TimeSpan.Zero;
+            CampusInfo.CampusStartTimeDecrypted = TimeSpan.Zero;
             try
             {
                 Ui.Run(() =>
@@ -66,7 +66,7 @@ namespace SchoolAttendance.Tests
             finally
             {
                 CampusInfo.isWholecampusTimeDecrypted = false;
-                CampusInfo.CampusStarTimeDecrypted = Ui.Campus7.SchoolStartTime;
+                CampusInfo.CampusStartTimeDecrypted = Ui.Campus7.SchoolStartTime;
             }
         }
 

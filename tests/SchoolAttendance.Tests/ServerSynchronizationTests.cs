@@ -43,7 +43,7 @@ namespace SchoolAttendance.Tests
         {
             int before = Ui.Kept("School/DeviceRegistration").Count;
             ServerSynchronization.isStopMethod = false;
-            Task.Run(() => ServerSynchronization.SendDeviceSatus());
+            Task.Run(() => ServerSynchronization.SendDeviceStatus());
             try
             {
                 Ui.WaitFor(() => Ui.Kept("School/DeviceRegistration").Count > before);
