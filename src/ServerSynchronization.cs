@@ -68,8 +68,7 @@ namespace SchoolAttendance
                         if (res.StatusCode == 0)
                         {
                             var dt = res.Object;
-                            int count = dt.Rows.Count;
-                            if (count > 0)
+                            if (dt.Rows.Count > 0)
                             {
                                 long Id = 0;
                                 foreach (System.Data.DataRow row in dt.Rows)
